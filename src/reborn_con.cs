@@ -34,9 +34,7 @@ public class reborn_con : MonoBehaviour
 		maximum_tank = 13;
 		else if((killed > 60))
 		maximum_tank = 16;
-		// This never lowers need_reborn. The spawner runs while it is 0 or more, so a spawn every
-		// 1.9 seconds can drive it negative and stop further spawns until this call raises it
-		// again.
+		// This never lowers need_reborn; each spawn does, and the spawner runs while it is above 0.
 		if((tank_num < maximum_tank))
 		need_reborn = maximum_tank - tank_num;
 	}
@@ -57,7 +55,7 @@ public class reborn_con : MonoBehaviour
 
 	public void Update ()
 	{
-		if((need_reborn >= 0 && ready_to_born))
+		if((need_reborn > 0 && ready_to_born))
 		{
 			StartCoroutine(reborn());
 			ready_to_born = false;
