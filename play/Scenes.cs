@@ -84,6 +84,7 @@ public static class Scenes
 
         var camera = MainCamera();
         camera.transform.position = new Vector3(0, 3, -10);
+        camera.transform.LookAt(player.transform);
         tank.camera_player = camera.GetComponent<UnityEngine.Camera>();
         camera.AddComponent<player_camera>().target = player;
         var ui = camera.AddComponent<game_ui>();
@@ -192,6 +193,7 @@ public static class Scenes
         var o = new GameObject(name);
         o.transform.parent = parent;
         o.transform.localPosition = localPosition;
+        o.transform.localEulerAngles = Vector3.zero;
         return o;
     }
 
