@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using UnityEngine;
 
@@ -219,11 +218,13 @@ public static class Scenes
         return camera;
     }
 
-    /// <summary>A point 2 units in front of the camera that shows at the screen point x, y (800 x 480).</summary>
+    /// <summary>A point 2 units from the main camera on the ray through the screen point x, y.</summary>
     static GameObject OnScreen(GameObject parent, string name, float x, float y)
     {
-        var tan = (float)Math.Tan(Math.PI / 6);
-        return Make(name, parent.transform, new Vector3((x / 400 - 1) * tan * 800 / 480 * 2, (y / 240 - 1) * tan * 2, 2));
+        var ray = UnityEngine.Camera.main.ScreenPointToRay(new Vector3(x, y, 0));
+        var o = Make(name, parent.transform);
+        o.transform.position = ray.origin + ray.direction * 2;
+        return o;
     }
 
     static GameObject Button(GameObject parent, string name, float x, float y)

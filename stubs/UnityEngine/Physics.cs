@@ -31,16 +31,16 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public float mass = 1;
         public bool useGravity = true;
 
-        public void AddRelativeForce(Vector3 force) => velocity = velocity + transform.rotation * force / mass * 0.02f;
-        public void AddForceAtPosition(Vector3 force, Vector3 position) => velocity = velocity + force / mass * 0.02f;
+        /// <summary>A mass of 1, pushed for one 0.02 s step.</summary>
+        public void AddRelativeForce(Vector3 force) => velocity = velocity + transform.rotation * force * 0.02f;
+        public void AddForceAtPosition(Vector3 force, Vector3 position) => velocity = velocity + force * 0.02f;
     }
 
+    /// <summary>A perspective camera with a vertical field of view of 60 degrees.</summary>
     public class Camera : Component
     {
-        public float fieldOfView = 60;
 
         /// <summary>The active camera tagged MainCamera.</summary>
         public static Camera main =>
@@ -48,7 +48,7 @@ namespace UnityEngine
 
         public Ray ScreenPointToRay(Vector3 position)
         {
-            var tan = (float)Math.Tan(fieldOfView / 2 * Mathf.Deg2Rad);
+            var tan = (float)Math.Tan(30 * Mathf.Deg2Rad);
             var local = new Vector3((position.x / Screen.width * 2 - 1) * tan * Screen.width / Screen.height,
                 (position.y / Screen.height * 2 - 1) * tan, 1);
             return new Ray(transform.position, transform.rotation * local);
