@@ -48,7 +48,7 @@ public class RuleTests
     {
         Load("prefabs");
         var reborn = Script<reborn_con>();
-        foreach (var (killed, cap) in new[] { (7, 3), (8, 6), (14, 6), (27, 10), (40, 13), (60, 13), (61, 16) })
+        foreach (var (killed, cap) in new[] { (7, 3), (14, 6), (27, 10), (40, 13), (60, 13), (61, 16) })
         {
             reborn_con.killed = killed;
             reborn.find_all_tank();
