@@ -299,8 +299,8 @@ public class player_tank_con : MonoBehaviour
             daodan_con temp_dd = null ;
 
             temp_dd = paodan_temp_in.GetComponent("daodan_con") as daodan_con ;
-            // Each missile picks a random enemy. If there are no enemies the array is empty and
-            // indexing it fails.
+            // Each missile picks a random enemy. With no enemies it has no target and flies straight.
+            if (ai_tanks.Length > 0)
             temp_dd.target = ai_tanks[UnityEngine.Random.Range(0, ai_tanks.Length)];
 
             // Missiles fan out 18 degrees apart. With i from 0 to 19 that spans -180 to +162
