@@ -281,7 +281,7 @@ public class player_tank_con : MonoBehaviour
     public virtual System.Collections.IEnumerator do_daodan()
     {
         // A volley fires up to 20 missiles, or the whole stock if it is smaller. With no stock
-        // nothing is fired.
+        // nothing is fired, and a volley stops once another has spent the stock.
         if (player_hp.doom >= 20) {
             daodan_left = 20 ;
         }
@@ -292,7 +292,7 @@ public class player_tank_con : MonoBehaviour
         GameObject[] ai_tanks = null as GameObject[] ;
         ai_tanks = GameObject.FindGameObjectsWithTag("ai_tank") ;
 
-        for (int i = 0; i<daodan_left; ++i) {
+        for (int i = 0; i<daodan_left && player_hp.doom > 0; ++i) {
             GameObject paodan_temp_in = null ;
             paodan_temp_in = Instantiate(tank_daodan,tank_daodan.transform.position,tank_daodan.transform.rotation) as GameObject ;
             paodan_temp_in.transform.parent = null ;

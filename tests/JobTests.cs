@@ -108,6 +108,13 @@ public class JobTests
         Assert.False(ui.doom_button.active);
         Run(0.5f);
         Assert.True(ui.doom_button.active);
+
+        // Space with missiles as the weapon starts a volley too; one started during another fires only what is left.
+        Script<player_tank_con>().weapon = 2;
+        Hold("space", 0.02f);
+        Hold("space", 0.02f);
+        Run(2);
+        Assert.Equal(0, player_hp.doom);
     }
 
     [Fact]
