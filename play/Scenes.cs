@@ -59,8 +59,7 @@ public static class Scenes
         shell.paodan_smork = smork;
         tank.tank_zidan = Template(Shot<zidan_con>("tank_zidan", turret.transform, out var bullet));
         bullet.left_time = 1;
-        bullet.zidan = Make("zidan", bullet.transform);
-        bullet.zidan.AddComponent<Renderer>();
+        bullet.zidan = tank.tank_zidan;
         bullet.zidan_smork = bullet.zidan_spark = smork;
         tank.tank_daodan = Template(Shot<daodan_con>("tank_daodan", turret.transform, out var missile));
         missile.daodan_smork = smork;

@@ -41,8 +41,7 @@ public class zidan_con : MonoBehaviour
             zidan_smork_pos.y = 0 ;
             zidan_smork_temp.transform.position = zidan_smork_pos ;
             zidan_smork_temp.SetActiveRecursively(true);
-            // Destroys the zidan object, not this gameObject, so a bullet that hits the ground
-            // lives on until left_time runs out.
+            // zidan is the object to remove, which lets this script sit on a child trigger.
             UnityEngine.Object.Destroy(zidan);
         }
 
@@ -58,8 +57,9 @@ public class zidan_con : MonoBehaviour
 
             ai_hp temp_ai_hp = null ;
             temp_ai_hp = other.GetComponent("ai_hp") as ai_hp ;
-            // Each enemy hit costs a flat 9 hp. The bullet is not destroyed, so it can hit again.
+            // Each enemy hit costs a flat 9 hp.
             temp_ai_hp.tank_hp_last -= 9;
+            UnityEngine.Object.Destroy(zidan);
 
         }
     }
