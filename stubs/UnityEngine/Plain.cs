@@ -53,9 +53,3 @@ namespace UnityEngine
         public static void DrawIcon(Vector3 center, string name) { }
     }
 }
-
-/// <summary>
-/// Stand-in for the Boo runtime that the engine ships: the scripts name the namespace and call nothing
-/// in it. A namespace reaches another assembly only through a type, hence the empty one.
-/// </summary>
-namespace Boo.Lang { internal static class Runtime { } }
