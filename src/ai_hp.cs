@@ -53,11 +53,11 @@ public class ai_hp : MonoBehaviour
 				// 2 the rest.
 				int item_id = 2;
 				if((Random.value >= 0.97f))
-				item_id = (int)0;
+				item_id = 0;
 				else if((Random.value >= 0.8f))
-				item_id = (int)1;
+				item_id = 1;
 				else
-				item_id = (int)2;
+				item_id = 2;
 				item = (GameObject)(Instantiate(item_all[item_id], this.transform.position, item_all[item_id].transform.rotation));
 				Vector3 item_pos = item.transform.position;
 				item_pos.y = 0;
@@ -68,8 +68,8 @@ public class ai_hp : MonoBehaviour
 				item.active = true;
 			}
 			ship_fall.dead = true;
-			Destroy(((Component)this).collider);
-			Destroy(((Component)this).rigidbody);
+			Destroy(collider);
+			Destroy(rigidbody);
 			// Removing the AI and this component stops repeat kill counting and firing, while
 			// ship_fall goes on sinking the body.
 			Destroy(GetComponent("tank_ai"));

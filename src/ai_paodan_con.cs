@@ -9,7 +9,7 @@ public class ai_paodan_con : MonoBehaviour
 	public  float  lefttime  ;
 	public void Start ()
 	{
-		lefttime = (float)1.8;
+		lefttime = 1.8f;
 	}
 
 	public void Update ()

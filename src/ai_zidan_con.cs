@@ -12,12 +12,12 @@ public class ai_zidan_con : MonoBehaviour
 	public  int  type  ;
 	public void OnEnable ()
 	{
-		if((type == (float)0))
-		left_time = (float)1;
-		else if((type == (float)1))
-		left_time = (float)0.5;
-		else if((type == (float)2))
-		left_time = (float)0.3;
+		if((type == 0))
+		left_time = 1;
+		else if((type == 1))
+		left_time = 0.5f;
+		else if((type == 2))
+		left_time = 0.3f;
 	}
 
 	public void Update ()
@@ -37,7 +37,7 @@ public class ai_zidan_con : MonoBehaviour
 	{
 		if(other.CompareTag("ground"))
 		{
-			if((bool)zidan_smork)
+			if(zidan_smork)
 			{
 				zidan_smork.transform.position = this.transform.position;
 				Vector3 smork_pos = zidan_smork.transform.position;
@@ -50,7 +50,7 @@ public class ai_zidan_con : MonoBehaviour
 		}
 		if(other.CompareTag("Player"))
 		{
-			if((bool)zidan_smork && (bool)zidan_spark)
+			if(zidan_smork && zidan_spark)
 			{
 				zidan_smork.transform.position = this.transform.position;
 				Vector3 smork_pos = zidan_smork.transform.position;

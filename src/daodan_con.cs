@@ -12,19 +12,19 @@ public class daodan_con : MonoBehaviour
 	public  float  random_zhi  ;
 	public void Start ()
 	{
-		speed = (float)20;
-		left_time = (float)8;
+		speed = 20;
+		left_time = 8;
 		random_zhi = Random.value;
 	}
 
 	public void Update ()
 	{
 		// The acceleration is 20 to 26 units per second squared, varied per missile by random_zhi.
-		speed += Time.deltaTime * 20 * ((float)1.3 - random_zhi*0.3f);
-		if((bool)target)
+		speed += Time.deltaTime * 20 * (1.3f - random_zhi*0.3f);
+		if(target)
 		{
 			// It aims 1 unit above the target's origin.
-			daodan_dir = (target.transform.position + new Vector3((float)0, (float)1, (float)0) - transform.position);
+			daodan_dir = (target.transform.position + Vector3.up - transform.position);
 			// The turn step of 4 times deltaTime limits how sharply the missile can turn, so near
 			// misses can overshoot.
 			transform.forward = Vector3.MoveTowards(transform.forward, daodan_dir, Time.deltaTime * 4);
@@ -57,8 +57,8 @@ public class daodan_con : MonoBehaviour
 			new_smork.SetActiveRecursively(true);
 			Destroy(transform.gameObject);
 			// Only a tank near the ground gets the upward push.
-			if((other.transform.position.y < (float)0.3))
-			other.gameObject.rigidbody.AddForceAtPosition(Vector3.up * (float)100, transform.position);
+			if((other.transform.position.y < 0.3f))
+			other.gameObject.rigidbody.AddForceAtPosition(Vector3.up * 100, transform.position);
 			ai_hp hp = null;
 			hp = (ai_hp)(other.GetComponent("ai_hp"));
 			hp.tank_hp_last -= 70;

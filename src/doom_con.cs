@@ -6,7 +6,7 @@ public class doom_con : MonoBehaviour
 	public  float  lastTime  ;
 	public void Start ()
 	{
-		lastTime = (float)1;
+		lastTime = 1;
 	}
 
 	public void Update ()

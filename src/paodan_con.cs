@@ -77,7 +77,7 @@ public class paodan_con : MonoBehaviour
             temp_ai_hp = other.GetComponent("ai_hp") as ai_hp ;
             // Damage is drawn from damage up to 1.5 times damage and truncated. With damage 7 that
             // gives 7 to 10; with 11 it gives 11 to 16.
-            temp_ai_hp.tank_hp_last = temp_ai_hp.tank_hp_last - (int)UnityEngine.Random.Range((float)damage, damage+damage*0.5f);
+            temp_ai_hp.tank_hp_last = temp_ai_hp.tank_hp_last - (int)UnityEngine.Random.Range(damage, damage+damage*0.5f);
         }
         
     }

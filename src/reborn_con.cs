@@ -41,7 +41,7 @@ public class reborn_con : MonoBehaviour
 
 	public void Start ()
 	{
-		best_pos = new Vector3((float)167, (float)0, (float)- 35);
+		best_pos = new Vector3(167, 0, -35);
 		killed = 0;
 		score = 0;
 		find_best();
@@ -67,56 +67,56 @@ public class reborn_con : MonoBehaviour
 		// Tank types unlock as kills rise. Above 80 kills, type 0 stops appearing. From 111 to 130
 		// no branch matches, so the last type chosen repeats.
 		if((killed <= 5))
-		next_tank_type = (int)0;
+		next_tank_type = 0;
 		else if((killed <= 10))
-		next_tank_type = Random.Range((int)0, 2);
+		next_tank_type = Random.Range(0, 2);
 		else if((killed <= 20))
-		next_tank_type = Random.Range((int)0, 3);
+		next_tank_type = Random.Range(0, 3);
 		else if((killed <= 37))
 		{
 			if((Random.value > 0.7f))
-			next_tank_type = Random.Range((int)0, 4);
+			next_tank_type = Random.Range(0, 4);
 			else
-			next_tank_type = Random.Range((int)0, 3);
+			next_tank_type = Random.Range(0, 3);
 		}
 		else if((killed <= 55))
 		{
 			if((Random.value > 0.4f))
-			next_tank_type = Random.Range((int)0, 4);
+			next_tank_type = Random.Range(0, 4);
 			else
-			next_tank_type = Random.Range((int)0, 3);
+			next_tank_type = Random.Range(0, 3);
 		}
 		else if((killed <= 70))
 		{
 			if((Random.value > 0.2f))
-			next_tank_type = Random.Range((int)0, 4);
+			next_tank_type = Random.Range(0, 4);
 			else
-			next_tank_type = Random.Range((int)0, 3);
+			next_tank_type = Random.Range(0, 3);
 		}
 		else if((killed <= 80))
-		next_tank_type = Random.Range((int)0, 4);
+		next_tank_type = Random.Range(0, 4);
 		else if((killed <= 95))
 		{
 			if((Random.value > 0.7f))
-			next_tank_type = (int)3;
+			next_tank_type = 3;
 			else
-			next_tank_type = Random.Range((int)1, 4);
+			next_tank_type = Random.Range(1, 4);
 		}
 		else if((killed <= 110))
 		{
 			if((Random.value > 0.4f))
-			next_tank_type = (int)3;
+			next_tank_type = 3;
 			else
-			next_tank_type = Random.Range((int)2, 4);
+			next_tank_type = Random.Range(2, 4);
 		}
 		else if((killed > 130))
-		next_tank_type = (int)3;
+		next_tank_type = 3;
 		find_best();
 		// The tank drops in from 6 units up, within 35 units of the chosen spawn point on x and z.
-		new_tank = (GameObject)(Instantiate(tank_all[next_tank_type], best_pos + new Vector3(Random.Range(-35.1f, 35.1f), (float)6, Random.Range(-35.1f, 35.1f)), tank_all[next_tank_type].transform.rotation));
+		new_tank = (GameObject)(Instantiate(tank_all[next_tank_type], best_pos + new Vector3(Random.Range(-35.1f, 35.1f), 6, Random.Range(-35.1f, 35.1f)), tank_all[next_tank_type].transform.rotation));
 		new_tank.SetActiveRecursively(true);
 		need_reborn -= 1;
-		yield return new WaitForSeconds((float)1.9);
+		yield return new WaitForSeconds(1.9f);
 		ready_to_born = true;
 	}
 
@@ -149,6 +149,6 @@ public class reborn_con : MonoBehaviour
 
 	public void Main ()
 	{
-		InvokeRepeating("find_all_tank", (float)0, (float)1);
+		InvokeRepeating("find_all_tank", 0, 1);
 	}
 }

@@ -42,7 +42,7 @@ public class tank_ai : MonoBehaviour
 	public  GameObject  shadow  ;
 	public void Start ()
 	{
-		if((bool)(paodan))
+		if(paodan)
 		paodan.active = false;
 		if((tank_fire!=null))
 		{
@@ -52,22 +52,22 @@ public class tank_ai : MonoBehaviour
 				tank_fire[i].SetActiveRecursively(false);
 			}
 		}
-		if((bool)(tank_zidan))
+		if(tank_zidan)
 		tank_zidan.active = false;
-		if((bool)(paodan_smork))
+		if(paodan_smork)
 		paodan_smork.SetActiveRecursively(false);
-		if((bool)(zidan_smork))
+		if(zidan_smork)
 		zidan_smork.SetActiveRecursively(false);
-		if((bool)(zidan_spark))
+		if(zidan_spark)
 		zidan_spark.SetActiveRecursively(false);
-		if((bool)(tank_bigboom))
+		if(tank_bigboom)
 		tank_bigboom.SetActiveRecursively(false);
 		player = GameObject.FindWithTag("Player");
 		tank_dir = tank_body.transform.forward;
 		// A non-zero burst time makes a machine-gun tank fire for its first 3 seconds before
 		// fire_ai has run.
-		jiqiang_chixu = (float)3;
-		action = (int)(1);
+		jiqiang_chixu = 3;
+		action = 1;
 	}
 
 	public void ai ()
@@ -76,24 +76,24 @@ public class tank_ai : MonoBehaviour
 		// Beyond range the tank always closes in. From 10 units out to range it picks stop 30%,
 		// circle 40%, chase 30%; inside 10 units it picks stop 30%, circle 70%.
 		if((dis > shecheng))
-		action = (int)(2);
-		else if((dis > (float)10))
+		action = 2;
+		else if((dis > 10))
 		{
 			random_zhi = Random.value;
 			if((random_zhi > 0.7f))
-			action = (int)(0);
+			action = 0;
 			else if((random_zhi > 0.3f))
-			action = (int)(1);
-			else if((random_zhi > (float)0))
-			action = (int)(2);
+			action = 1;
+			else if((random_zhi > 0))
+			action = 2;
 		}
-		else if((dis > (float)0))
+		else if((dis > 0))
 		{
 			random_zhi = Random.value;
 			if((random_zhi > 0.7f))
-			action = (int)(0);
-			else if((random_zhi > (float)0))
-			action = (int)(1);
+			action = 0;
+			else if((random_zhi > 0))
+			action = 1;
 		}
 		// A fresh roll, separate from the one above, picks which way a circling tank turns in
 		// Update.
@@ -107,18 +107,18 @@ public class tank_ai : MonoBehaviour
 		{
 			// Weapon 0 fires shells, 1 fires a 1 second burst, 2 picks a 2 second burst or a shell
 			// volley at even odds, and 3 self-destructs on 60% of checks.
-			if((weapon == (float)0))
+			if((weapon == 0))
 			StartCoroutine(do_fire());
-			if((weapon == (float)1))
+			if((weapon == 1))
 			jiqiang_chixu = 1;
-			if((weapon == (float)2))
+			if((weapon == 2))
 			{
 				if((Random.value > 0.5f))
-				jiqiang_chixu = (float)2;
+				jiqiang_chixu = 2;
 				else
 				StartCoroutine(do_fire());
 			}
-			if((weapon == (float)3))
+			if((weapon == 3))
 			{
 				if((Random.value > 0.4f))
 				StartCoroutine(bigboom());
@@ -130,12 +130,12 @@ public class tank_ai : MonoBehaviour
 	{
 		dir_y = tank_body.transform.forward.y;
 		to_player_dir = (player.transform.position - tank_body.transform.position);
-		if((action == (float)0))
+		if((action == 0))
 		{
 			move_speed = Mathf.Lerp(move_speed, 0.0f, Time.deltaTime);
 			tank_move();
 		}
-		else if((action == (float)1))
+		else if((action == 1))
 		{
 			move_speed = Mathf.Lerp(move_speed, tank_speed, Time.deltaTime);
 			Vector3 body_angles = tank_body.transform.eulerAngles;
@@ -152,34 +152,34 @@ public class tank_ai : MonoBehaviour
 			tank_body.transform.eulerAngles = body_angles;
 			tank_move();
 		}
-		else if((action == (float)2))
+		else if((action == 2))
 		{
 			move_speed = Mathf.Lerp(move_speed, tank_speed, Time.deltaTime);
 			tank_dir = to_player_dir;
 			// The 0.01 step per frame keeps the body turn slow and tied to frame rate.
-			tank_body.transform.forward = Vector3.MoveTowards(tank_body.transform.forward, tank_dir, (float)0.01);
+			tank_body.transform.forward = Vector3.MoveTowards(tank_body.transform.forward, tank_dir, 0.01f);
 			tank_move();
 		}
-		if((bool)(tank_paotai))
+		if(tank_paotai)
 		{
 			tank_paotai.transform.forward = Vector3.MoveTowards(tank_paotai.transform.forward, to_player_dir, paotai_speed);
 			Vector3 paotai_forward = tank_paotai.transform.forward;
 			// Flattening the turret direction keeps it level even when the player is above or
 			// below.
-			paotai_forward.y = (float)0;
+			paotai_forward.y = 0;
 			tank_paotai.transform.forward = paotai_forward;
 		}
 		// If pitch or roll lies between 80 and 280 degrees, the tank is tipped over. Zeroing the
 		// forward y puts it back on its tracks.
-		if((((((tank_body.transform.eulerAngles.x > (float)80) && (tank_body.transform.eulerAngles.x < (float)180))||((tank_body.transform.eulerAngles.x > (float)180) && (tank_body.transform.eulerAngles.x < (float)280)))||((tank_body.transform.eulerAngles.z > (float)80) && (tank_body.transform.eulerAngles.z < (float)180)))||((tank_body.transform.eulerAngles.z > (float)180) && (tank_body.transform.eulerAngles.z < (float)280))))
+		if((((((tank_body.transform.eulerAngles.x > 80) && (tank_body.transform.eulerAngles.x < 180))||((tank_body.transform.eulerAngles.x > 180) && (tank_body.transform.eulerAngles.x < 280)))||((tank_body.transform.eulerAngles.z > 80) && (tank_body.transform.eulerAngles.z < 180)))||((tank_body.transform.eulerAngles.z > 180) && (tank_body.transform.eulerAngles.z < 280))))
 		{
 			Vector3 body_forward = tank_body.transform.forward;
-			body_forward.y = (float)0;
+			body_forward.y = 0;
 			tank_body.transform.forward = body_forward;
 		}
-		if(((weapon == (float)1)||(weapon == (float)2)))
+		if(((weapon == 1)||(weapon == 2)))
 		{
-			if((jiqiang_chixu > (float)0))
+			if((jiqiang_chixu > 0))
 			{
 				do_jiqiang();
 				// Both timers count down only while firing, so the next bullet waits until 0.4
@@ -199,7 +199,7 @@ public class tank_ai : MonoBehaviour
 
 	public IEnumerator do_fire ()
 	{
-		if((bool)(paodan))
+		if(paodan)
 		{
 			// The loop runs over paotai_all, so tank_fire needs at least as many entries. Barrels
 			// fire 0.15 seconds apart.
@@ -217,9 +217,9 @@ public class tank_ai : MonoBehaviour
 				// Detaching the shell lets it fly on its own after the tank moves or is destroyed.
 				new_paodan.transform.parent = null;
 				new_paodan.active = true;
-				if((bool)(tank_paotai))
+				if(tank_paotai)
 				tank_paotai.audio.Play();
-				yield return new WaitForSeconds((float)0.15);
+				yield return new WaitForSeconds(0.15f);
 			}
 		}
 	}
@@ -231,7 +231,7 @@ public class tank_ai : MonoBehaviour
 			tank_jiqiang.particleEmitter.emit = true;
 			tank_jiqiang.audio.Play();
 		}
-		if((zidan_next <= (float)0))
+		if((zidan_next <= 0))
 		{
 			GameObject new_zidan = null;
 			// Bullets are cloned from the inactive template where it sits, so each one copies its
@@ -240,7 +240,7 @@ public class tank_ai : MonoBehaviour
 			new_zidan.transform.parent = null;
 			new_zidan.active = true;
 			new_zidan.rigidbody.AddRelativeForce(Vector3.forward * 4000);
-			zidan_next = (float)0.4;
+			zidan_next = 0.4f;
 		}
 		if(!(jiqiang_fire.renderer.enabled))
 		jiqiang_fire.renderer.enabled = true;
@@ -248,10 +248,10 @@ public class tank_ai : MonoBehaviour
 		{
 			// The flash shrinks by 20 units a second. Once its x scale reaches zero, it jumps back
 			// to 2,3,2, which gives a flicker.
-			if((jiqiang_fire.transform.localScale.x <= (float)0))
-			jiqiang_fire.transform.localScale = new Vector3((float)2, (float)3, (float)2);
+			if((jiqiang_fire.transform.localScale.x <= 0))
+			jiqiang_fire.transform.localScale = new Vector3(2, 3, 2);
 			else
-			jiqiang_fire.transform.localScale = jiqiang_fire.transform.localScale - (new Vector3(1, 1, 1) * Time.deltaTime * (float)20);
+			jiqiang_fire.transform.localScale = jiqiang_fire.transform.localScale - (new Vector3(1, 1, 1) * Time.deltaTime * 20);
 			jiqiang_fire.transform.Rotate(-jiqiang_fire.transform.up*Time.deltaTime* 30, Space.World);
 		}
 	}
@@ -283,7 +283,7 @@ public class tank_ai : MonoBehaviour
 		sunk_pos.y = -100;
 		this.transform.position = sunk_pos;
 		shadow.SetActiveRecursively(false);
-		yield return new WaitForSeconds((float)1);
+		yield return new WaitForSeconds(1);
 		ai_hp ai_hp = null;
 		ai_hp = (ai_hp)(this.gameObject.GetComponent("ai_hp"));
 		ai_hp.tank_hp_last -= 300;
@@ -295,6 +295,6 @@ public class tank_ai : MonoBehaviour
 		// frame. The fire interval is changed by -1, 0 or 1 second, because the integer Range
 		// excludes its upper bound.
 		InvokeRepeating("ai", Random.value, ai_time);
-		InvokeRepeating("fire_ai", Random.value, ((float)(fire_time + Random.Range(-1, 2))));
+		InvokeRepeating("fire_ai", Random.value, fire_time + Random.Range(-1, 2));
 	}
 }
