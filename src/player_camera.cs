@@ -76,10 +76,8 @@ public class player_camera : MonoBehaviour
         if (Input.GetKey(KeyCode.J)) transform.RotateAround(target.transform.position,Vector3.up, -60*Time.deltaTime);
 
         // Height eases toward 3 after the move, so LookAt then tilts down toward the target.
-        var temp_y = Mathf.Lerp(transform.position.y,3,Time.deltaTime*4);
-
         var temp_pos = transform.position ;
-        temp_pos.y = temp_y  ;
+        temp_pos.y = Mathf.Lerp(temp_pos.y,3,Time.deltaTime*4) ;
         transform.position = temp_pos ;
 
         transform.LookAt(target.transform);

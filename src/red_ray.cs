@@ -15,11 +15,9 @@ public class red_ray : MonoBehaviour
         // On a miss the hit stays default, so its distance is 0 and the ray collapses.
         Physics.Raycast(transform.position , transform.up , out hit , 10000);
 
-        var temp_y = hit.distance ;
-
-        var temp = transform.localScale ;
-        temp.y = temp_y ;
-        transform.localScale = temp ;
+        var temp_scale = transform.localScale ;
+        temp_scale.y = hit.distance ;
+        transform.localScale = temp_scale ;
 
     }
 

@@ -31,26 +31,23 @@ public void OnEnable ()
 			temp_scale.x = size;
 			parent_org.transform.localScale = temp_scale;
 
-			var temp_y = parent_org.transform.localScale.x;
 			var temp_scale2 = parent_org.transform.localScale;
-			temp_scale2.y = temp_y;
+			temp_scale2.y = temp_scale2.x;
 			parent_org.transform.localScale = temp_scale2;
 		}
 
 		// A random 180 degree flip on y mirrors about half the explosions.
 		if(UnityEngine.Random.value > 0.5f)
 		{
-			var temp1 = 180;
 			var temp_angles = this.transform.localEulerAngles;
-			temp_angles.y = temp1;
+			temp_angles.y = 180;
 			this.transform.localEulerAngles = temp_angles;
 		}
 		
 		else 
 		{
-			var temp100 = 0;
 			var temp_angles2 = this.transform.localEulerAngles;
-			temp_angles2.y = temp100;
+			temp_angles2.y = 0;
 			this.transform.localEulerAngles = temp_angles2;
 		}
 
@@ -96,15 +93,13 @@ public void LateUpdate ()
 
 		if(paodan_bomb == false)
 		{
-			var temp_y = 0;
-			var temp2 = parent_org.transform.forward;
-			temp2.y = temp_y;
-			parent_org.transform.forward = temp2;
+			var temp_forward = parent_org.transform.forward;
+			temp_forward.y = 0;
+			parent_org.transform.forward = temp_forward;
 
-			var temp_y1 = 0;
-			var temp3 = parent_org.transform.position;
-			temp3.y = temp_y1 ;
-			parent_org.transform.position = temp3;
+			var temp_pos = parent_org.transform.position;
+			temp_pos.y = 0;
+			parent_org.transform.position = temp_pos;
 		}
 }
 
