@@ -206,8 +206,6 @@ public class player_tank_con : MonoBehaviour
         if (paodan_next <= 0) {
             paodan_next = reload_speed ;
 
-            var paodan_temp_in = null as GameObject;
-
             // One shell per turret, 0.1 s apart. paodan_fire_all must be at least as long as
             // paotai_all.
             for (int i = 0; i<paotai_all.Length; ++i) {
@@ -215,7 +213,7 @@ public class player_tank_con : MonoBehaviour
                 paotai.audio.Play();
                 paodan_fire_all[i].SetActiveRecursively(true);
 
-                paodan_temp_in = Instantiate(paodan,paotai_all[i].transform.position,paodan.transform.rotation) as GameObject ;
+                var paodan_temp_in = Instantiate(paodan,paotai_all[i].transform.position,paodan.transform.rotation) as GameObject ;
                 paodan_temp_in.transform.parent = null ;
                 paodan_temp_in.active = true;
 
@@ -234,14 +232,13 @@ public class player_tank_con : MonoBehaviour
 
         if (zidan_next <= 0) {
 
-            var paodan_temp_in = null as GameObject;
-            paodan_temp_in = Instantiate(tank_zidan,tank_zidan.transform.position,tank_zidan.transform.rotation) as GameObject ;
-            paodan_temp_in.transform.parent = null ;
-            paodan_temp_in.active = true;
+            var zidan_temp_in = Instantiate(tank_zidan,tank_zidan.transform.position,tank_zidan.transform.rotation) as GameObject ;
+            zidan_temp_in.transform.parent = null ;
+            zidan_temp_in.active = true;
 
             // Bullets rely on the rigidbody force for speed. zidan_next limits them to one every
             // 0.15 s.
-            paodan_temp_in.rigidbody.AddRelativeForce(Vector3.forward * 4000);
+            zidan_temp_in.rigidbody.AddRelativeForce(Vector3.forward * 4000);
 
             zidan_next = 0.15f ;
 
@@ -288,28 +285,24 @@ public class player_tank_con : MonoBehaviour
             daodan_left = player_hp.doom ;
         }
 
-        GameObject[] ai_tanks = null as GameObject[] ;
-        ai_tanks = GameObject.FindGameObjectsWithTag("ai_tank") ;
+        var ai_tanks = GameObject.FindGameObjectsWithTag("ai_tank") ;
 
         for (int i = 0; i<daodan_left && player_hp.doom > 0; ++i) {
-            GameObject paodan_temp_in = null ;
-            paodan_temp_in = Instantiate(tank_daodan,tank_daodan.transform.position,tank_daodan.transform.rotation) as GameObject ;
-            paodan_temp_in.transform.parent = null ;
-            daodan_con temp_dd = null ;
+            var daodan_temp_in = Instantiate(tank_daodan,tank_daodan.transform.position,tank_daodan.transform.rotation) as GameObject ;
+            daodan_temp_in.transform.parent = null ;
 
-            temp_dd = paodan_temp_in.GetComponent("daodan_con") as daodan_con ;
+            var temp_dd = daodan_temp_in.GetComponent("daodan_con") as daodan_con ;
             // Each missile picks a random enemy. With no enemies it has no target and flies straight.
             if (ai_tanks.Length > 0)
             temp_dd.target = ai_tanks[UnityEngine.Random.Range(0, ai_tanks.Length)];
 
             // Missiles fan out 18 degrees apart. With i from 0 to 19 that spans -180 to +162
             // degrees.
-            var temp_y = paodan_temp_in.transform.localEulerAngles.y + (i - 10) * 18;
-            var temp_rot = paodan_temp_in.transform.localEulerAngles ;
-            temp_rot.y = temp_y ;
-            paodan_temp_in.transform.localEulerAngles = temp_rot ;
+            var temp_rot = daodan_temp_in.transform.localEulerAngles ;
+            temp_rot.y += (i - 10) * 18 ;
+            daodan_temp_in.transform.localEulerAngles = temp_rot ;
 
-            paodan_temp_in.active = true;
+            daodan_temp_in.active = true;
 
             tank_daodan_smork.particleEmitter.Emit();
 
@@ -324,10 +317,7 @@ public class player_tank_con : MonoBehaviour
 
     public virtual void do_doom()
     {
-        GameObject[] ai_tanks = null as GameObject[] ;
-        ai_tanks = GameObject.FindGameObjectsWithTag("ai_tank") ;
-
-        ai_hp temp_aihp = null ;
+        var ai_tanks = GameObject.FindGameObjectsWithTag("ai_tank") ;
 
         for (int i = 0; i<ai_tanks.Length; ++i) {
             var tank_doom_temp = Instantiate(tank_doom,ai_tanks[i].transform.position,tank_doom.transform.rotation) as GameObject ;
@@ -339,7 +329,7 @@ public class player_tank_con : MonoBehaviour
             // Only tanks with an ai_hp component take the 900 damage, but every tagged tank still
             // gets the effects.
             if (ai_tanks[i].GetComponent("ai_hp")) {
-                temp_aihp = ai_tanks[i].GetComponent("ai_hp") as ai_hp ;
+                var temp_aihp = ai_tanks[i].GetComponent("ai_hp") as ai_hp ;
                 temp_aihp.tank_hp_last -= 900 ;
             }
         }
