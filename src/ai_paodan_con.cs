@@ -26,7 +26,6 @@ public class ai_paodan_con : MonoBehaviour
 
 	public void OnTriggerEnter (Collider other)
 	{
-		GameObject new_smork = null;
 		// Hitting any collider other than the ground or the player leaves the shell flying.
 		if((other.CompareTag("ground") || other.CompareTag("Player")))
 		{
@@ -35,7 +34,7 @@ public class ai_paodan_con : MonoBehaviour
 				player_hp.player_hp_static -= damage;
 			}
 			// The smoke is placed at ground height under the point of impact.
-			new_smork = (GameObject)(Instantiate(paodan_smork, new Vector3(transform.position.x, 0, transform.position.z), paodan_smork.transform.rotation));
+			GameObject new_smork = (GameObject)(Instantiate(paodan_smork, new Vector3(transform.position.x, 0, transform.position.z), paodan_smork.transform.rotation));
 			new_smork.SetActiveRecursively(true);
 			if((Random.value > 0.6f))
 			{

@@ -44,23 +44,21 @@ public class daodan_con : MonoBehaviour
 
 	public void OnTriggerEnter (Collider other)
 	{
-		GameObject new_smork = null;
 		if(other.CompareTag("ground"))
 		{
-			new_smork = (GameObject)(Instantiate(daodan_smork, transform.position, daodan_smork.transform.rotation));
+			GameObject new_smork = (GameObject)(Instantiate(daodan_smork, transform.position, daodan_smork.transform.rotation));
 			new_smork.SetActiveRecursively(true);
 			Destroy(transform.gameObject);
 		}
 		if(other.CompareTag("ai_tank"))
 		{
-			new_smork = (GameObject)(Instantiate(daodan_smork, transform.position, daodan_smork.transform.rotation));
+			GameObject new_smork = (GameObject)(Instantiate(daodan_smork, transform.position, daodan_smork.transform.rotation));
 			new_smork.SetActiveRecursively(true);
 			Destroy(transform.gameObject);
 			// Only a tank near the ground gets the upward push.
 			if((other.transform.position.y < 0.3f))
 			other.gameObject.rigidbody.AddForceAtPosition(Vector3.up * 100, transform.position);
-			ai_hp hp = null;
-			hp = (ai_hp)(other.GetComponent("ai_hp"));
+			ai_hp hp = (ai_hp)(other.GetComponent("ai_hp"));
 			hp.tank_hp_last -= 70;
 		}
 	}

@@ -53,15 +53,14 @@ public class paodan_con : MonoBehaviour
 
     public virtual void OnTriggerEnter(Collider other)
     {
-        GameObject paodan_smork_in = null ;
         if (other.CompareTag("ground")) {
-            paodan_smork_in = Instantiate(paodan_smork,transform.position,paodan_smork.transform.rotation) as GameObject;
+            var paodan_smork_in = Instantiate(paodan_smork,transform.position,paodan_smork.transform.rotation) as GameObject;
             paodan_smork_in.SetActiveRecursively(true);
             Destroy(gameObject);
         }
 
         if (other.CompareTag("ai_tank")) {
-            paodan_smork_in = Instantiate(paodan_smork,transform.position,paodan_smork.transform.rotation) as GameObject;
+            var paodan_smork_in = Instantiate(paodan_smork,transform.position,paodan_smork.transform.rotation) as GameObject;
             paodan_smork_in.SetActiveRecursively(true);
             if (UnityEngine.Random.value > 0.65f) {
                 paodan_smork_in.audio.Play();
@@ -73,8 +72,7 @@ public class paodan_con : MonoBehaviour
             }
 
             Destroy(gameObject);
-            ai_hp temp_ai_hp = null ;
-            temp_ai_hp = other.GetComponent("ai_hp") as ai_hp ;
+            var temp_ai_hp = other.GetComponent("ai_hp") as ai_hp ;
             // Damage is drawn from damage up to 1.5 times damage and truncated. With damage 7 that
             // gives 7 to 10; with 11 it gives 11 to 16.
             temp_ai_hp.tank_hp_last = temp_ai_hp.tank_hp_last - (int)UnityEngine.Random.Range(damage, damage+damage*0.5f);

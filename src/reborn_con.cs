@@ -20,8 +20,7 @@ public class reborn_con : MonoBehaviour
 	public  Vector3  best_pos  ;
 	public void find_all_tank ()
 	{
-		GameObject[] new_tanks = null;
-		new_tanks = GameObject.FindGameObjectsWithTag("ai_tank");
+		GameObject[] new_tanks = GameObject.FindGameObjectsWithTag("ai_tank");
 		tank_num = new_tanks.Length;
 		// From 41 to 60 kills no branch matches, so the cap stays at 13.
 		if((killed <= 7))
@@ -45,8 +44,7 @@ public class reborn_con : MonoBehaviour
 		killed = 0;
 		score = 0;
 		find_best();
-		int i = 0;
-		for (i = 0; i < tank_all.Length; i++)
+		for (int i = 0; i < tank_all.Length; i++)
 		{
 			tank_all[i].SetActiveRecursively(false);
 		}
@@ -140,8 +138,7 @@ public class reborn_con : MonoBehaviour
 
 	public void OnDrawGizmos ()
 	{
-		int i = 0;
-		for (i = 0; i < reborn_pos.Length; i++)
+		for (int i = 0; i < reborn_pos.Length; i++)
 		{
 			Gizmos.DrawIcon(reborn_pos[i].transform.position, "smork.tga");
 		}

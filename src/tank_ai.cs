@@ -46,8 +46,7 @@ public class tank_ai : MonoBehaviour
 		paodan.active = false;
 		if((tank_fire!=null))
 		{
-			int i = 0;
-			for (i = 0; i < tank_fire.Length; i++)
+			for (int i = 0; i < tank_fire.Length; i++)
 			{
 				tank_fire[i].SetActiveRecursively(false);
 			}
@@ -208,8 +207,7 @@ public class tank_ai : MonoBehaviour
 			i++)
 			{
 				tank_fire[i].SetActiveRecursively(true);
-				GameObject new_paodan = null;
-				new_paodan = (GameObject)(Instantiate(paodan, paotai_all[i].transform.position, paodan.transform.rotation));
+				GameObject new_paodan = (GameObject)(Instantiate(paodan, paotai_all[i].transform.position, paodan.transform.rotation));
 				Vector3 paodan_pos = new_paodan.transform.position;
 				// The shell starts 2 units above the muzzle.
 				paodan_pos.y = paodan_pos.y + 2;
@@ -233,10 +231,9 @@ public class tank_ai : MonoBehaviour
 		}
 		if((zidan_next <= 0))
 		{
-			GameObject new_zidan = null;
 			// Bullets are cloned from the inactive template where it sits, so each one copies its
 			// current position and rotation.
-			new_zidan = (GameObject)(Instantiate(tank_zidan, tank_zidan.transform.position, tank_zidan.transform.rotation));
+			GameObject new_zidan = (GameObject)(Instantiate(tank_zidan, tank_zidan.transform.position, tank_zidan.transform.rotation));
 			new_zidan.transform.parent = null;
 			new_zidan.active = true;
 			new_zidan.rigidbody.AddRelativeForce(Vector3.forward * 4000);
@@ -284,8 +281,7 @@ public class tank_ai : MonoBehaviour
 		this.transform.position = sunk_pos;
 		shadow.SetActiveRecursively(false);
 		yield return new WaitForSeconds(1);
-		ai_hp ai_hp = null;
-		ai_hp = (ai_hp)(this.gameObject.GetComponent("ai_hp"));
+		ai_hp ai_hp = (ai_hp)(this.gameObject.GetComponent("ai_hp"));
 		ai_hp.tank_hp_last -= 300;
 	}
 

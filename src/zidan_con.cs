@@ -32,10 +32,8 @@ public class zidan_con : MonoBehaviour
      
     public virtual void OnTriggerEnter(Collider other)
     {
-        GameObject zidan_spark_temp = null ;
-        GameObject zidan_smork_temp = null ;
         if (other.CompareTag("ground")) {
-            zidan_smork_temp = Instantiate(zidan_smork,transform.position,zidan_smork.transform.rotation) as GameObject ;
+            var zidan_smork_temp = Instantiate(zidan_smork,transform.position,zidan_smork.transform.rotation) as GameObject ;
             var zidan_smork_pos = zidan_smork_temp.transform.position ;
             // Smoke is placed at ground level whatever height the hit was at.
             zidan_smork_pos.y = 0 ;
@@ -46,17 +44,16 @@ public class zidan_con : MonoBehaviour
         }
 
         if (other.CompareTag("ai_tank")) {
-            zidan_spark_temp = Instantiate(zidan_spark,transform.position,zidan_spark.transform.rotation) as GameObject ;
+            var zidan_spark_temp = Instantiate(zidan_spark,transform.position,zidan_spark.transform.rotation) as GameObject ;
 
             zidan_spark_temp.SetActiveRecursively(true);
-            zidan_smork_temp = Instantiate(zidan_smork,transform.position,zidan_smork.transform.rotation) as GameObject ;
+            var zidan_smork_temp = Instantiate(zidan_smork,transform.position,zidan_smork.transform.rotation) as GameObject ;
             var zidan_smork_hit_pos = zidan_smork_temp.transform.position ;
             zidan_smork_hit_pos.y = 0 ;
             zidan_smork_temp.transform.position = zidan_smork_hit_pos ;
             zidan_smork_temp.SetActiveRecursively(true);   
 
-            ai_hp temp_ai_hp = null ;
-            temp_ai_hp = other.GetComponent("ai_hp") as ai_hp ;
+            var temp_ai_hp = other.GetComponent("ai_hp") as ai_hp ;
             // Each enemy hit costs a flat 9 hp.
             temp_ai_hp.tank_hp_last -= 9;
             UnityEngine.Object.Destroy(zidan);
