@@ -20,8 +20,8 @@ public class reborn_con : MonoBehaviour
 	public  Vector3  best_pos  ;
 	public void find_all_tank ()
 	{
-		GameObject[] new_tanks = GameObject.FindGameObjectsWithTag("ai_tank");
-		tank_num = new_tanks.Length;
+		GameObject[] ai_tanks = GameObject.FindGameObjectsWithTag("ai_tank");
+		tank_num = ai_tanks.Length;
 		// From 41 to 60 kills no branch matches, so the cap stays at 13.
 		if((killed <= 7))
 		maximum_tank = 3;
